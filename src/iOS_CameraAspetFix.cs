@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class iOS_CameraAspetFix : MonoBehaviour {
+
+	public		float	X_ratio		= 3f;
+	public		float	Y_ratio		= 4f;
+	
+	#region Unity_Functions
+	
+	void Awake () 
+	{
+		float targetaspect = (X_ratio/Y_ratio);
+		Camera.main.aspect = targetaspect;
+	}
+	
+	void Update () 
+	{
+		if (Input.GetKey(KeyCode.Escape) ) 
+		{
+			//if current screen is not menu screen then we can load menu screen.
+			if(!GameObject.Find("Popup_Menu"))
+			{	
+				print ("Loading level");
+				PlayerPrefs.SetInt("POPUP_NUMBER",1);
+				Application.LoadLevel(1);
+			}
+			//if current screen is menu screen then we want to quit.
+			else
+			{
+				Application.Quit();
+				print("Application Quit");
+			}				
+		}	
+
+	}
+	
+	#endregion
+}
