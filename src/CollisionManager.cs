@@ -38,6 +38,10 @@ public class CollisionManager : MonoBehaviour {
 		{
 			sPathPoolManager.SwapPaths();
 		}
+		if(other.gameObject.tag == "Coin")
+		{
+			CoinCollect(other.gameObject);
+		}
 		if(other.gameObject.tag == "Obstacle")
 		{
 			print("Obstacle hit");

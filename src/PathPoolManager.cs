@@ -254,6 +254,8 @@ public class PathPoolManager : MonoBehaviour
         {
             Destroy(mPaths[0].GetComponent<PathHandler>()._ObsCreated);
         }
+        mPaths[0].GetComponent<PathHandler>()._ObsCreated = CreateObstacles(mPaths[0]);
+        mPaths[0].GetComponent<PathHandler>()._ObsCreated.transform.parent = mPaths[0];
 
 
         mTempToSwap = mPaths[0];

@@ -176,7 +176,10 @@ public class PlayerController : MonoBehaviour
 
     void CheckForInput()
     {
-        NormalSystemInput();
+        if (_InputType == eInputType.Mobile)
+            TouchSystemInput();
+        else
+            NormalSystemInput();
     }
 
     void NormalSystemInput()

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// Holds the screens as children; one is on at a time.
+public class ScreenManager : MonoBehaviour
+{
+	public void LoadScreen(string screenName)
+	{
+		for(int i = 0; i < transform.childCount; i++)
+		{
+			transform.GetChild(i).gameObject.SetActive(transform.GetChild(i).name == screenName);
+		}
+	}
+}

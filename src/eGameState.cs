@@ -1,0 +1,5 @@
+public enum eGameState
+{
+	Start = 0,
+	Running
+}
