@@ -159,8 +159,8 @@ public static class Scenes
         GameObject pause = Make("Popup_Pause", overlay.transform, 0, 0, 0);
         List<GameObject> menuItems = new List<GameObject>(), pauseItems = new List<GameObject>(), overItems = new List<GameObject>();
         Btn("Btn_Play_MENU", menu.transform, 0, 2f, menuItems);
-        popups.txt_sound_menu = Text("Label", Btn("Btn_Sound", menu.transform, -1.8f, 0.8f, menuItems).transform, 0, 0);
-        popups.txt_MUSIC_menu = Text("Label", Btn("Btn_Music", menu.transform, 1.8f, 0.8f, menuItems).transform, 0, 0);
+        popups.txt_sound_menu = Text("SoundLabel", Btn("Btn_Sound", menu.transform, -1.8f, 0.8f, menuItems).transform, 0, 0);
+        popups.txt_MUSIC_menu = Text("MusicLabel", Btn("Btn_Music", menu.transform, 1.8f, 0.8f, menuItems).transform, 0, 0);
         Btn("Btn_LeaderBoard", menu.transform, -1.8f, -0.4f, menuItems);
         Btn("Btn_RateApp", menu.transform, 1.8f, -0.4f, menuItems);
         Btn("Btn_RemoveAds", menu.transform, 0, -1.6f, menuItems);
@@ -169,8 +169,8 @@ public static class Scenes
         Btn("Btn_Share", gameOver.transform, 0, -0.4f, overItems);
         Btn("Btn_Play_Continue", pause.transform, 0, 2f, pauseItems);
         Btn("Btn_Play_MainMenu", pause.transform, 0, 0.8f, pauseItems);
-        popups.txt_sound_pause = Text("Label", Btn("Btn_Sound", pause.transform, -1.8f, -0.4f, pauseItems).transform, 0, 0);
-        popups.txt_MUSIC_pause = Text("Label", Btn("Btn_Music", pause.transform, 1.8f, -0.4f, pauseItems).transform, 0, 0);
+        popups.txt_sound_pause = Text("SoundLabel", Btn("Btn_Sound", pause.transform, -1.8f, -0.4f, pauseItems).transform, 0, 0);
+        popups.txt_MUSIC_pause = Text("MusicLabel", Btn("Btn_Music", pause.transform, 1.8f, -0.4f, pauseItems).transform, 0, 0);
         popups._Score = Text("ScoreLabel", gameOver.transform, 0, 3.5f);
         popups._bestScore = Text("BestScoreLabel", overlay.transform, 0, 4.2f);
         popups.mg_PopupName = new[] { menu, gameOver, pause };
