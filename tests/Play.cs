@@ -12,13 +12,14 @@ public static class Play
     static Play()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "lane-racer-test-prefs"));
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         Host.Echo = false;
     }
 
-    /// <summary>A fresh install, past the tutorial unless asked, started from level 0 into the menu.</summary>
-    public static void Start(bool tutorial = false, float seconds = 2f)
+    /// <summary>A fresh install, past the tutorial unless asked, started from level 0 into the menu. The weather
+    /// request goes to the proxy given, by default a closed port of this machine.</summary>
+    public static void Start(bool tutorial = false, float seconds = 2f, string proxy = "http://127.0.0.1:9")
     {
+        Environment.SetEnvironmentVariable("http_proxy", proxy);
         PlayerPrefs.DeleteAll();
         if (!tutorial) PlayerPrefs.SetInt("HAND_ANIMATION", 1);
         NativeDevice.Store = product => "false";
