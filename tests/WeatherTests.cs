@@ -8,7 +8,7 @@ using static Play;
 public class WeatherTests
 {
     [Fact]
-    public void J20_WeatherReportPrintsLondonInCelsiusFromTheStandIn()
+    public async System.Threading.Tasks.Task J20_WeatherReportPrintsLondonInCelsiusFromTheStandIn()
     {
         TcpListener server = WeatherServer.Start(0);
         string proxy = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port;
@@ -17,9 +17,9 @@ public class WeatherTests
             Start(seconds: 0.1f, proxy: proxy);
             Assert.Contains(Host.Printed, l => l.Contains("<city name=\"London\">") && l.Contains("unit=\"celsius\""));
             HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy) });
-            HttpResponseMessage unknown = client.GetAsync("http://api.openweathermap.org/data/2.5/weather?q=Atlantis&mode=xml&units=metric").Result;
+            HttpResponseMessage unknown = await client.GetAsync("http://api.openweathermap.org/data/2.5/weather?q=Atlantis&mode=xml&units=metric");
             Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
-            Assert.Contains("city not found", unknown.Content.ReadAsStringAsync().Result);
+            Assert.Contains("city not found", await unknown.Content.ReadAsStringAsync());
         }
         finally
         {
