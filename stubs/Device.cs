@@ -2,7 +2,6 @@
 // Game Center answer here, one printed line a request. The store always answers unpaid.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.NetworkInformation;
 using UnityEngine;
 

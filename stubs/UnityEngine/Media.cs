@@ -38,11 +38,6 @@ namespace UnityEngine
         public int subMeshCount { get { return subMeshes.Count; } }
         public int[] GetTriangles(int submesh) { return subMeshes[submesh]; }
         public int[] triangles { get { return subMeshes.SelectMany(t => t).ToArray(); } set { subMeshes = new List<int[]> { value }; } }
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            while (subMeshes.Count <= submesh) subMeshes.Add(new int[0]);
-            subMeshes[submesh] = triangles;
-        }
     }
     public class MeshFilter : Component
     {
