@@ -73,12 +73,13 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             List<Collider> all = Colliders();
+            bool[] moving = all.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
             HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.go == b.go || (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) || !Overlap(a, b)) continue;
+                    if (a.go == b.go || !(moving[i] || moving[j]) || !Overlap(a, b)) continue;
                     var pair = new KeyValuePair<Collider, Collider>(a, b);
                     now.Add(pair);
                     string message = a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionStay";
