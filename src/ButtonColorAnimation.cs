@@ -16,7 +16,6 @@ public		float		mv3_TargetX	=	-2.05f;
 
 void Start()
 {
-    mb_scrollingAnimationOnce = true;
 }
 
 void OnEnable()

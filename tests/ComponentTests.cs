@@ -37,7 +37,7 @@ public class ComponentTests
         GameObject button = new GameObject("ColorBtn");
         new GameObject("Label").AddComponent<TextMesh>().transform.parent = button.transform;
         button.AddComponent<MeshRenderer>();
-        ButtonColorAnimation anim = button.AddComponent<ButtonColorAnimation>();
+        button.AddComponent<ButtonColorAnimation>();
         TextMesh label = button.transform.GetChild(0).GetComponent<TextMesh>();
         Click(true);
         Assert.Equal(0.8f, button.renderer.material.color.a);
@@ -45,12 +45,18 @@ public class ComponentTests
         Click(false);
         Assert.Equal(1f, button.renderer.material.color.a);
         Assert.Equal(Color.white, label.color);
-        anim.mb_scrollingAnimation = true;
-        button.SetActive(false);
-        button.SetActive(true);
-        Assert.Equal(-4.74f + 0.2f, button.transform.position.x, 4);
-        Host.Run(1f);
-        Assert.Equal(-2.05f * 1.08f, button.transform.position.x, 4);
+        GameObject scroller = new GameObject("Scroller");
+        scroller.SetActive(false);
+        scroller.AddComponent<MeshRenderer>();
+        scroller.AddComponent<ButtonColorAnimation>().mb_scrollingAnimation = true;
+        for (int shown = 0; shown < 3; shown++)
+        {
+            scroller.SetActive(true);
+            Assert.Equal(-4.74f + 0.2f, scroller.transform.position.x, 4);
+            Host.Run(1f);
+            Assert.Equal(-2.05f * 1.08f, scroller.transform.position.x, 4);
+            scroller.SetActive(false);
+        }
     }
 
     [Fact]
