@@ -41,6 +41,14 @@ public static class Scenes
         return go;
     }
 
+    // Five coins down one lane of a piece of scenery, which stands 1.5 below the road.
+    static GameObject Coins(GameObject scenery, float x)
+    {
+        for (int c = 0; c < 5; c++)
+            Box("Coin", scenery.transform, x, 1.5f, -60f + 30f * c, new Vector3(1f, 1f, 1f), "Coin", true);
+        return scenery;
+    }
+
     static TextMesh Text(string name, Transform parent, float x, float y)
     {
         GameObject go = Make(name, parent, x, y, 0);
@@ -80,7 +88,8 @@ public static class Scenes
         highScore.gameObject.AddComponent<FadeIn>().mb_isTxt = true;
         highScore.gameObject.SetActive(false);
 
-        // Road: three paths of the three types, each with its PathEnd, coins and first obstacle.
+        // Road: three paths of the three types, each with its PathEnd and first scenery; the scenery, first and renewed
+        // from the type's bag, holds the coins down the type's lane.
         GameObject road = Make("Road", null, 0, 0, 0);
         PathPoolManager pool = road.AddComponent<PathPoolManager>();
         pool._DistanceToSwap = 600f;
@@ -90,9 +99,9 @@ public static class Scenes
         pool._CityObsToCreate = new List<CityObsAssets>();
         for (int i = 0; i < 2; i++)
         {
-            pool._StadiumObsToCreate.Add(new StadiumObsAssets { _ObsPrefab = Make("Stands" + i, prefabs.transform, 0, 0, 0) });
-            pool._TunnelObsToCreate.Add(new TunnelObsAssets { _ObsPrefab = Make("TunnelWall" + i, prefabs.transform, 0, 0, 0) });
-            pool._CityObsToCreate.Add(new CityObsAssets { _ObsPrefab = Make("Buildings" + i, prefabs.transform, 0, 0, 0) });
+            pool._StadiumObsToCreate.Add(new StadiumObsAssets { _ObsPrefab = Coins(Make("Stands" + i, prefabs.transform, 0, 0, 0), -7f) });
+            pool._TunnelObsToCreate.Add(new TunnelObsAssets { _ObsPrefab = Coins(Make("TunnelWall" + i, prefabs.transform, 0, 0, 0), 0f) });
+            pool._CityObsToCreate.Add(new CityObsAssets { _ObsPrefab = Coins(Make("Buildings" + i, prefabs.transform, 0, 0, 0), 7f) });
         }
         string[] pathNames = { "Stadium", "Tunnel", "City" };
         for (int i = 0; i < 3; i++)
@@ -100,10 +109,8 @@ public static class Scenes
             GameObject path = Make(pathNames[i] + "Path", road.transform, 0, 0, 200f * i);
             PathHandler handler = path.AddComponent<PathHandler>();
             handler._PathType = (PathType)i;
-            handler._ObsCreated = Make(pathNames[i] + "Scenery", path.transform, 0, -6f, 0);
+            handler._ObsCreated = Coins(Make(pathNames[i] + "Scenery", path.transform, 0, -6f, 0), 7f * (i - 1));
             Box("PathEnd", path.transform, 0, -4.5f, 100f, new Vector3(30f, 1f, 1f), "PathEnd", true);
-            for (int c = 0; c < 5; c++)
-                Box("Coin", path.transform, 7f * (i - 1), -4.5f, -60f + 30f * c, new Vector3(1f, 1f, 1f), "Coin", true);
             pool._PathObj.Add(new PathAssets { _Path = path.transform });
         }
         pool.mg_BG = Make("Background", null, 0, 0, 50f);
@@ -196,7 +203,8 @@ public static class Scenes
         freeContinue.SetActive(false);
         collision.mg_videogo = freeContinue;
 
-        // The game manager with its sounds and lives, and the screens of the older menu.
+        // The game manager with its sounds and lives, and the screens: the older menu and the HUD, with its coin bar and
+        // lives, are on from the start; the older menu's PlayButton turns the menu off.
         GameObject managerObj = Make("GameManager", null, 0, 0, 0);
         AudioSource bg = managerObj.AddComponent<AudioSource>();
         bg.clip = new AudioClip("MenuTune");
@@ -232,7 +240,6 @@ public static class Scenes
         hudManager._ProgressBar = Make("ProgressBar", hud.transform, -3.3f, 0.55f, 0).transform;
         hudManager._ProgressBar.localScale = new Vector3(0.2f, 0.01f, 1f);
         Item("ReloadButton", hud.transform, -3f, 4.3f);
-        hud.SetActive(false);
         Make("TutorialScreen", screens.transform, 0, 0, 0).SetActive(false);
         GameObject over = Make("GameOver", screens.transform, 0, 0, 0);
         over.AddComponent<GameOverScreen>();

@@ -180,7 +180,7 @@ public class GameTests
         Host.Run(1f);
         Game.Do("tap Btn_Pause");
         Assert.Equal(3, PlayerPrefs.GetInt("POPUP_NUMBER"));
-        Assert.Equal(2, Count("Show_FullScreen_Ads"));
+        Assert.Equal(3, Count("Show_FullScreen_Ads"));
         Assert.True(On("Popup_Pause"));
         string score = Score;
         float z = Road.position.z;
@@ -210,7 +210,7 @@ public class GameTests
         Assert.True(best > 0);
         Assert.Equal("HIGH SCORE : " + best, Text("ScoreLabel"));
         Assert.Equal(best, NativeDevice.Leaderboards[1]);
-        Assert.Equal(1, Count("Show_FullScreen_Ads"));
+        Assert.Equal(2, Count("Show_FullScreen_Ads"));
         Assert.Equal(1, Count("Scored between 0 to 30"));
         Assert.False(On("Traffic"));
     }
@@ -286,7 +286,7 @@ public class GameTests
         Host.Run(1f);
         Game.Do("tap Btn_Play_MainMenu");
         Host.Run(0.5f);
-        Assert.Equal(3, Count("Show_FullScreen_Ads"));
+        Assert.Equal(5, Count("Show_FullScreen_Ads"));
         Assert.Equal(1, PlayerPrefs.GetInt("POPUP_NUMBER"));
         Assert.True(On("Popup_Menu"));
         Assert.False(On("Traffic"));
@@ -401,8 +401,6 @@ public class GameTests
     public void J22_HudHandsItsPartsToGameManagerAndReloads()
     {
         Start();
-        Game.Do("tap PlayButton");
-        Host.Step();
         Assert.Equal(1, Count("Show_FullScreen_Ads"));
         Assert.Same(Get<GUIText>("HUDScore"), GameManager.instance._ScoreText);
         Assert.Same(GameObject.Find("Life3"), GameManager.instance._LifeManager._Life3);
@@ -416,14 +414,14 @@ public class GameTests
     public void J23_CoinsAlongALaneAreCollected()
     {
         Start(seconds: 0.3f);
-        Game.Do("tap PlayButton");
         Game.Do("tap Btn_Play_MENU");
         NoTraffic();
         Game.Do("swipe left");
-        Host.Run(2f);
+        Host.Run(1.5f);
         Assert.Equal(2, Get<CollisionManager>("Player").SetCoinCount);
         Assert.Equal(2, Count("once CoinCollect"));
         Assert.Equal(2, Host.Objects.Count(g => g.name == "Coin" && !g.activeSelf));
+        Assert.Equal(0.004f, GameObject.Find("ProgressBar").transform.localScale.y, 4);
         Assert.Equal(0, Count("Exception"));
     }
 
@@ -431,8 +429,6 @@ public class GameTests
     public void J23_HundredCoinsAddALifeWithAPulse()
     {
         Start();
-        Game.Do("tap PlayButton");
-        Host.Step();
         CollisionManager coins = Get<CollisionManager>("Player");
         Transform bar = GameObject.Find("ProgressBar").transform, life = GameObject.Find("Life3").transform;
         coins.SetCoinCount = 50;
@@ -454,7 +450,7 @@ public class GameTests
         Start();
         Get<ScreenManager>("Screens").LoadScreen("GameOver");
         Host.Step();
-        Assert.Equal(1, Count("Show_FullScreen_Ads"));
+        Assert.Equal(2, Count("Show_FullScreen_Ads"));
         GameObject player = Player;
         Game.Do("tap ReloadButton");
         Assert.False(player);
