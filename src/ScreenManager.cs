@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Holds the screens as children; one is on at a time.
+// Holds the screens as children; LoadScreen turns the one named on and the others off.
 public class ScreenManager : MonoBehaviour
 {
 	public void LoadScreen(string screenName)
