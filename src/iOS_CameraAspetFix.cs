@@ -15,7 +15,7 @@ public class iOS_CameraAspetFix : MonoBehaviour {
 	
 	void Update () 
 	{
-		if (Input.GetKey(KeyCode.Escape) ) 
+		if (Input.GetKeyDown(KeyCode.Escape) ) 
 		{
 			//if current screen is not menu screen then we can load menu screen.
 			if(!GameObject.Find("Popup_Menu"))

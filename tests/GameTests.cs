@@ -372,9 +372,11 @@ public class GameTests
         Screen.width = 640;
         Assert.Equal(0.75f, Camera.main.aspect);
         Game.Do("tap Btn_Play_MENU");
-        Game.Do("key escape");
-        Assert.Equal(1, Count("Loading level"));
+        Input.SetKey(KeyCode.Escape, true);
         Host.Run(0.5f);
+        Input.SetKey(KeyCode.Escape, false);
+        Host.Step();
+        Assert.Equal(1, Count("Loading level"));
         Assert.True(On("Popup_Menu"));
         Assert.False(Host.QuitRequested);
         Game.Do("key escape");
