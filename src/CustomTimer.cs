@@ -15,6 +15,7 @@ public class CustomTimer
         set
         {
             mStartTimer = Time.time;
+            mTimePassed = 0;
             mTimerNeeded = value;
             isTimerRunning = true;
         }

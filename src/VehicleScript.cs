@@ -29,6 +29,7 @@ public class VehicleScript : MonoBehaviour {
         if (GameObject.Find ("PopupHandler")) {
             return;
         }
+        mf_playerPosition_z = mg_PlayerObject.transform.position.z;
         if (gameObject.transform.position.z + 3.5f < mf_playerPosition_z) {
             Destroy(gameObject);
         }
