@@ -122,7 +122,8 @@ public static class Scenes
         pool._scoreText = Make("ScoreText", null, 0, 0, 0).AddComponent<GUIText>();
         pool._BestScoreTxt = Make("BestScoreText", null, 0, 0, 0).AddComponent<GUIText>();
 
-        // Player, with its model and shadow; the pause button and the tutorial hand sit on the camera.
+        // Player, with its model and shadow; the pause button and the tutorial hand (off until the
+        // tutorial shows it) sit on the camera.
         GameObject player = Box("Player", null, 0, -4.5f, 0, new Vector3(2f, 1.5f, 4f), "Player", true);
         player.AddComponent<Rigidbody>().useGravity = false;
         GameObject fbx = Make("PlayerFBX", player.transform, 0, 0, 0);
@@ -136,6 +137,7 @@ public static class Scenes
         GameObject hand = Make("HandTutorial", ui, 0, -2f, 9f);
         hand.AddComponent<SpriteRenderer>();
         hand.AddComponent<Animation>();
+        hand.SetActive(false);
         controller._PlayerFBX = fbx;
         controller.mg_handanim = hand;
         controller.mg_pauseBtn = pauseBtn;

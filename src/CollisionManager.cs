@@ -24,6 +24,7 @@ public class CollisionManager : MonoBehaviour {
     private bool mb_obstaclehit = true;
     public GameObject mg_videogo;
     private int mi_videocount = 0;
+    private GameObject mg_hitObstacle;
 
 	// Use this for initialization
 	void Start () {
@@ -52,6 +53,7 @@ public class CollisionManager : MonoBehaviour {
                     int currentScore = PlayerPrefs.GetInt("SCORE");
                     if (currentScore > 100 && mi_videocount == 0)
                     {
+                        mg_hitObstacle = other.gameObject;
                         ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.CheckNetConnection, string.Empty, netstatus);
 
                         mi_videocount = 1;
@@ -150,7 +152,10 @@ public class CollisionManager : MonoBehaviour {
         PlayerPrefs.SetInt("POPUP_NUMBER", 4);
         ButtonSoundManagerCs.Instance.playBlastSound();
         GameObject blastrparticle = Instantiate(_particlePrefab) as GameObject;
+        blastrparticle.transform.position = mg_hitObstacle.transform.position;
         Destroy(blastrparticle, 2f);
+        this.gameObject.SetActive(false);
+        Destroy(mg_hitObstacle);
         _PopupHandler.SetActive(true);
         mb_obstaclehit = false;
     }

@@ -38,8 +38,6 @@ public class GameManager : MonoBehaviour {
 		_PlayerController.StartStartingAnimation();
 		
 		_SoundHandler.PlayClip(4);
-		
-		_SoundHandler.PlayClip(2);
 	}
 	
 	void Update()

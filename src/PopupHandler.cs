@@ -63,7 +63,7 @@ public class PopupHandler : MonoBehaviour {
         // The pause button and tutorial hand stay hidden behind any popup; the play buttons in
         // Update bring them back.
         _pauseBtn.SetActive(false);
-        _handTutorial.SetActive(false);
+        _handTutorial.GetComponent<SpriteRenderer>().enabled = false;
 
         // GetInt returns 0 for a missing key, so a fresh install reads as sound on; 0 means on and
         // 1 means off for both flags.

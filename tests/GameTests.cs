@@ -392,7 +392,7 @@ public class GameTests
         Assert.True(On("GameHUD"));
         Assert.False(On("MainMenu"));
         Assert.Equal(1, Count("play GameTune"));
-        Assert.Equal(2, Count("once Start"));
+        Assert.Equal(1, Count("once Start"));
         Start();
         Game.Do("tap HowToButton");
         Assert.True(On("TutorialScreen"));
