@@ -11,7 +11,7 @@ public class ComponentTests
     static void Click(bool pressed) { Input.SetMouse(center, pressed); Host.Step(); }
 
     [Fact]
-    public void J25_ButtonShrinksWhilePressedAndColoursStars()
+    public void ButtonShrinksWhilePressedAndColoursStars()
     {
         NewCamera();
         GameObject button = new GameObject("Btn");
@@ -31,7 +31,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J26_ButtonColoursWhilePressedAndScrollsIn()
+    public void ButtonColoursWhilePressedAndScrollsIn()
     {
         NewCamera();
         GameObject button = new GameObject("ColorBtn");
@@ -60,7 +60,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J27_ScreenFittingScalesByAspect()
+    public void ScreenFittingScalesByAspect()
     {
         GameObject cam = NewCamera();
         Screen.width = 640;
@@ -103,7 +103,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J28_FadeInRaisesAlphaAndFollowsCamera()
+    public void FadeInRaisesAlphaAndFollowsCamera()
     {
         NewCamera(2f);
         GameObject text = new GameObject("Fade"), sprite = new GameObject("Sprite"), plain = new GameObject("Plain");
@@ -127,7 +127,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J29_DestroyAfterTimeRemovesObject()
+    public void DestroyAfterTimeRemovesObject()
     {
         Host.Reset();
         GameObject go = new GameObject("Temp");
@@ -141,7 +141,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J30_FpsSetsRateAndShowsMeasuredFrames()
+    public void FpsSetsRateAndShowsMeasuredFrames()
     {
         Host.Reset();
         new GameObject("FPS").AddComponent<FPS>();
@@ -164,7 +164,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J31_CombineChildrenMergesBySharedMaterial()
+    public void CombineChildrenMergesBySharedMaterial()
     {
         Host.Reset();
         Material shared = new Material("Shared"), other = new Material("Other");
@@ -188,7 +188,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J32_BulletMovesEachFixedStepAndExpires()
+    public void BulletMovesEachFixedStepAndExpires()
     {
         Host.Reset();
         GameObject bullet = new GameObject("Bullet");
@@ -205,7 +205,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J33_ProjectileSpeedAimsAndReturnsLaunchSpeed()
+    public void ProjectileSpeedAimsAndReturnsLaunchSpeed()
     {
         Host.Reset();
         Transform shooter = new GameObject("Shooter").transform;
@@ -215,7 +215,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void J34_RigidBodyDrivesWhileGroundedAndJumps()
+    public void RigidBodyDrivesWhileGroundedAndJumps()
     {
         Host.Reset();
         GameObject ground = new GameObject("Ground");

@@ -16,7 +16,7 @@ public class GameTests
     static void Crash() { Playing(); CarsInMiddleLane(); Host.Run(3f); }
 
     [Fact]
-    public void J1_LaunchSetsFrameRateAndMenuThenLoadsLevelOne()
+    public void LaunchSetsFrameRateAndMenuThenLoadsLevelOne()
     {
         PlayerPrefs.DeleteAll();
         Game.Start(1);
@@ -27,7 +27,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_MenuRevealsItemsInTurnWhilePlayStaysFrozen()
+    public void MenuRevealsItemsInTurnWhilePlayStaysFrozen()
     {
         Start(seconds: 0.5f);
         Assert.True(On("Btn_Sound"));
@@ -46,7 +46,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_RemoveAdsItemStaysHiddenOnceBought()
+    public void RemoveAdsItemStaysHiddenOnceBought()
     {
         Start();
         PlayerPrefs.SetInt("Remove_Ads", 1);
@@ -57,7 +57,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_PlayClosesOverlayAndStartsTraffic()
+    public void PlayClosesOverlayAndStartsTraffic()
     {
         Playing();
         Assert.False(On("PopupHandler"));
@@ -67,7 +67,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_RoadMovesScoresAndSpeedsUp()
+    public void RoadMovesScoresAndSpeedsUp()
     {
         Playing();
         NoTraffic();
@@ -90,7 +90,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_PassedPathMovesAheadWithANewObstacle()
+    public void PassedPathMovesAheadWithANewObstacle()
     {
         Playing();
         NoTraffic();
@@ -106,7 +106,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_SwipesAndTouchesChangeLane()
+    public void SwipesAndTouchesChangeLane()
     {
         Playing();
         NoTraffic();
@@ -130,7 +130,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_J7_TutorialTakesRightThenLeftWithItsTwoCars()
+    public void TutorialTakesRightThenLeftWithItsTwoCars()
     {
         Start(tutorial: true);
         Game.Do("tap Btn_Play_MENU");
@@ -156,7 +156,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_CarsComeOneAtATimeAndFactorGrows()
+    public void CarsComeOneAtATimeAndFactorGrows()
     {
         Playing();
         Get<RandomObjectsGenerationCs>("Traffic")._Car_GenrationPositions = new[] { new Vector3(-7f, -4.5f, 250f) };
@@ -174,7 +174,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_PauseFreezesPlayUntilContinue()
+    public void PauseFreezesPlayUntilContinue()
     {
         Playing();
         Host.Run(1f);
@@ -197,7 +197,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_CrashEndsTheGameWithHighScore()
+    public void CrashEndsTheGameWithHighScore()
     {
         Crash();
         int best = PlayerPrefs.GetInt("BEST_SCORE");
@@ -216,7 +216,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_ScoreBelowBestKeepsTheBest()
+    public void ScoreBelowBestKeepsTheBest()
     {
         Start();
         PlayerPrefs.SetInt("BEST_SCORE", 500);
@@ -228,7 +228,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_FreeContinueAfterVideoGoesOnPlaying()
+    public void FreeContinueAfterVideoGoesOnPlaying()
     {
         Playing();
         CarsInMiddleLane();
@@ -248,7 +248,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_NoOrOfflineLeadsToGameOver()
+    public void NoOrOfflineLeadsToGameOver()
     {
         foreach (bool online in new[] { false, true })
         {
@@ -266,7 +266,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_ReplayReloadsStraightIntoPlay()
+    public void ReplayReloadsStraightIntoPlay()
     {
         Crash();
         Game.Do("tap Btn_Play_Gameover");
@@ -279,7 +279,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_MainMenuFromPauseReloadsOnTheMenu()
+    public void MainMenuFromPauseReloadsOnTheMenu()
     {
         Playing();
         Game.Do("tap Btn_Pause");
@@ -293,7 +293,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_SoundToggleSilencesButtons()
+    public void SoundToggleSilencesButtons()
     {
         Start();
         Game.Do("tap Btn_Sound");
@@ -309,7 +309,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_MusicToggleStopsAndStartsMusic()
+    public void MusicToggleStopsAndStartsMusic()
     {
         Start();
         Game.Do("tap Btn_Music");
@@ -323,7 +323,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_LeaderboardShowsTheSentScore()
+    public void LeaderboardShowsTheSentScore()
     {
         Crash();
         int best = PlayerPrefs.GetInt("BEST_SCORE");
@@ -334,7 +334,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_ShareSendsTheScore()
+    public void ShareSendsTheScore()
     {
         Crash();
         Game.Do("tap Btn_Share");
@@ -342,7 +342,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_RemoveAdsUnpaidChangesNothingPaidHidesAds()
+    public void RemoveAdsUnpaidChangesNothingPaidHidesAds()
     {
         Start();
         Game.Do("tap Btn_RemoveAds");
@@ -358,7 +358,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_RateOpensTheStorePage()
+    public void RateOpensTheStorePage()
     {
         Start();
         Game.Do("tap Btn_RateApp");
@@ -366,7 +366,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J19_BackKeyReturnsToMenuThenQuits()
+    public void BackKeyReturnsToMenuThenQuits()
     {
         Start();
         Screen.width = 640;
@@ -384,7 +384,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J21_OldMenuStartsGameOrTutorial()
+    public void OldMenuStartsGameOrTutorial()
     {
         Start();
         Assert.Equal(2, Count("Show_Banner_Bottom_Ads"));
@@ -400,7 +400,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J22_HudHandsItsPartsToGameManagerAndReloads()
+    public void HudHandsItsPartsToGameManagerAndReloads()
     {
         Start();
         Assert.Equal(1, Count("Show_FullScreen_Ads"));
@@ -413,7 +413,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J23_CoinsAlongALaneAreCollected()
+    public void CoinsAlongALaneAreCollected()
     {
         Start(seconds: 0.3f);
         Game.Do("tap Btn_Play_MENU");
@@ -428,7 +428,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J23_HundredCoinsAddALifeWithAPulse()
+    public void HundredCoinsAddALifeWithAPulse()
     {
         Start();
         CollisionManager coins = Get<CollisionManager>("Player");
@@ -447,7 +447,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J24_GameOverScreenShowsAdAndReloads()
+    public void GameOverScreenShowsAdAndReloads()
     {
         Start();
         Get<ScreenManager>("Screens").LoadScreen("GameOver");
@@ -461,7 +461,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J35_AnimationEventSetsPlayerState()
+    public void AnimationEventSetsPlayerState()
     {
         Start();
         Get<animatorTest>("PlayerFBX").AnimationResetCall(2);

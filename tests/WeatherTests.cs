@@ -8,7 +8,7 @@ using static Play;
 public class WeatherTests
 {
     [Fact]
-    public async System.Threading.Tasks.Task J20_WeatherReportPrintsLondonInCelsiusFromTheStandIn()
+    public async System.Threading.Tasks.Task WeatherReportPrintsLondonInCelsiusFromTheStandIn()
     {
         TcpListener server = WeatherServer.Start(0);
         string proxy = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port;
