@@ -61,7 +61,7 @@ public class CollisionManager : MonoBehaviour {
                     else
                     {
 
-                        PlayerPrefs.SetInt("POPUP_NUMBER", 4);
+                        PlayerPrefs.SetInt("POPUP_NUMBER", (int)e_POPUP_MANAGER.E_POPUP_GAMEOVER);
                         ButtonSoundManagerCs.Instance.playBlastSound();
                         GameObject blastrparticle = Instantiate(_particlePrefab) as GameObject;
                         blastrparticle.transform.position = other.gameObject.transform.position;
@@ -149,7 +149,7 @@ public class CollisionManager : MonoBehaviour {
     public void VidoeNoBtnclick()
     {
         mg_videogo.SetActive(false);
-        PlayerPrefs.SetInt("POPUP_NUMBER", 4);
+        PlayerPrefs.SetInt("POPUP_NUMBER", (int)e_POPUP_MANAGER.E_POPUP_GAMEOVER);
         ButtonSoundManagerCs.Instance.playBlastSound();
         GameObject blastrparticle = Instantiate(_particlePrefab) as GameObject;
         blastrparticle.transform.position = mg_hitObstacle.transform.position;

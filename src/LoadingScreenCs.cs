@@ -7,7 +7,7 @@ public class LoadingScreenCs : MonoBehaviour {
 	IEnumerator Start () {
 		
 		Application.targetFrameRate=60;
-		PlayerPrefs.SetInt("POPUP_NUMBER",1);
+		PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_MENU);
 		AsyncOperation asyn =  Application.LoadLevelAsync(1);
 		yield return asyn;
 		

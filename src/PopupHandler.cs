@@ -108,28 +108,26 @@ public class PopupHandler : MonoBehaviour {
         // 0 hides the overlay, 1 shows the main menu, 2 hides it and starts traffic, 3 shows pause
         // with a full-screen ad, and 4 shows game over with an ad, score submission and analytics;
         // any other value leaves only the resets above.
-        int ji_popup = PlayerPrefs.GetInt ("POPUP_NUMBER");
-
-        switch (ji_popup) {
-        case 0:{
+        switch ((e_POPUP_MANAGER)PlayerPrefs.GetInt ("POPUP_NUMBER")) {
+        case e_POPUP_MANAGER.E_POPUP_NONE:{
                 // Deactivating itself inside OnEnable closes the overlay at once, so play
                 // continues underneath.
                 this.gameObject.SetActive (false);
             }
             break;
-        case 1:{
+        case e_POPUP_MANAGER.E_POPUP_MENU:{
                 mg_PopupName [0].SetActive (true);
                 StartCoroutine(ShowItemsMenu());
             }
             break;
-        case 3:{
+        case e_POPUP_MANAGER.E_POPUP_PAUSE:{
                 Debug.Log("Full Screen Ad");
                 ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.Show_FullScreen_Ads,string.Empty,null);
                 mg_PopupName [2].SetActive (true);
                 StartCoroutine(ShowItemsPause());      
             }
             break;
-        case 4:{
+        case e_POPUP_MANAGER.E_POPUP_GAMEOVER:{
                 Debug.Log("Full Screen Ad");
                 ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.Show_FullScreen_Ads,string.Empty,null); 
                 // Same score formula as the labels, submitted to leaderboard 1.
@@ -143,7 +141,7 @@ public class PopupHandler : MonoBehaviour {
                 googleanalyticsscore(bestscore);
             }
             break;
-        case 2:{
+        case e_POPUP_MANAGER.E_POPUP_RESTART:{
                 this.gameObject.SetActive (false);
                 // Reached after the game-over replay reload, so the menu is skipped and traffic
                 // starts straight away.
@@ -234,7 +232,7 @@ public class PopupHandler : MonoBehaviour {
                         this.gameObject.SetActive (false);
                         _pauseBtn.SetActive (true);
                         _handTutorial.GetComponent<SpriteRenderer>().enabled = true;
-                        PlayerPrefs.SetInt("POPUP_NUMBER",0);
+                        PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_NONE);
                     } 
                     else if (objectHit.name == "Btn_Play_Continue") {
 
@@ -242,19 +240,19 @@ public class PopupHandler : MonoBehaviour {
                         this.gameObject.SetActive (false);
                         _pauseBtn.SetActive (true);
                         _handTutorial.GetComponent<SpriteRenderer>().enabled = true;
-                        PlayerPrefs.SetInt("POPUP_NUMBER",0);
+                        PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_NONE);
                     }
                     else if (objectHit.name == "Btn_Play_Gameover") {
                         // Stored before reloading scene 1, so the new scene's OnEnable takes case
                         // 2 and starts play without the menu.
-                        PlayerPrefs.SetInt("POPUP_NUMBER",2);
+                        PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_RESTART);
                         Application.LoadLevel (1);
                     }
                     else if (objectHit.name == "Btn_Play_MainMenu") {
                         Debug.Log("Full Screen Ad");
                         ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.Show_FullScreen_Ads,string.Empty,null);
                         // Stored so the reloaded scene opens on the main menu.
-                        PlayerPrefs.SetInt("POPUP_NUMBER",1);
+                        PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_MENU);
                         Application.LoadLevel (1);
                     }
                     else if (objectHit.name == "Btn_Sound") {

@@ -149,7 +149,7 @@ public class RandomObjectsGenerationCs : MonoBehaviour {
                         objectHit.GetComponent<ButtonAnimation3DCs>().ResetScale();
                         // Must be stored before the popup is activated, because its OnEnable reads
                         // it to show the pause popup.
-                        PlayerPrefs.SetInt ("POPUP_NUMBER", 3);
+                        PlayerPrefs.SetInt ("POPUP_NUMBER", (int)e_POPUP_MANAGER.E_POPUP_PAUSE);
                         ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.Show_FullScreen_Ads,string.Empty,null);
                         _popupHandler.SetActive (true);
                         // The hand sprite stays hidden until a play button re-enables it.

@@ -21,7 +21,7 @@ public class iOS_CameraAspetFix : MonoBehaviour {
 			if(!GameObject.Find("Popup_Menu"))
 			{	
 				print ("Loading level");
-				PlayerPrefs.SetInt("POPUP_NUMBER",1);
+				PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_MENU);
 				Application.LoadLevel(1);
 			}
 			//if current screen is menu screen then we want to quit.
