@@ -25,7 +25,7 @@ public class AdjustSizeCs3x4 : MonoBehaviour
     {
         yield return new WaitForSeconds(mf_delayTime+0.01f);
         
-        float mf_screenAspet = (float) Screen.width/(float)Screen.height;
+        float mf_screenAspet = (float) Screen.width/Screen.height;
         
         //landscape adjust settings.
         if(mb_isLandScapeMode)

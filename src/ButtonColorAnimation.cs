@@ -38,7 +38,7 @@ IEnumerator  EnableAnimation()
     bool 		runloop = true;
     Vector3 	mv3_pos = gameObject.transform.position;
     
-    float 		mf_screenAspet = (float) Screen.width/(float)Screen.height;
+    float 		mf_screenAspet = (float) Screen.width/Screen.height;
     float 		mf_Scalefactor = 1;
     
     if(mf_screenAspet > 0.5f && mf_screenAspet < 0.6f)

@@ -94,7 +94,7 @@ public class CollisionManager : MonoBehaviour {
 		{
 			mCoinCount+=value;
 			mCoinCollectedForLife += value;
-			sGameManager.sGameHUDManager.UpdateProgress((float)mCoinCollectedForLife/(float)mCoinNeededForLife);
+			sGameManager.sGameHUDManager.UpdateProgress((float)mCoinCollectedForLife/mCoinNeededForLife);
 			if(mCoinCollectedForLife >= mCoinNeededForLife)
 			{
 				mCoinCollectedForLife = 0;

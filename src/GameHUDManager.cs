@@ -68,10 +68,8 @@ public class GameHUDManager : GUIItemsManager {
 	// Function to find the y pos of a point on a straight line passing through two given point
 	private float LinearRelationValue(float initXValue, float initYValue, float finalXValue, float finalYValue, float CurrentXValue)
 	{
-		float m,final_value;
-		m = (finalYValue - initYValue) / (finalXValue - initXValue);
-		final_value = m * (CurrentXValue - initXValue) + initYValue;
-		return final_value;
+		float m = (finalYValue - initYValue) / (finalXValue - initXValue);
+		return m * (CurrentXValue - initXValue) + initYValue;
 	}
 	private void ReloadGame()
 	{

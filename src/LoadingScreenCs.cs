@@ -8,8 +8,7 @@ public class LoadingScreenCs : MonoBehaviour {
 		
 		Application.targetFrameRate=60;
 		PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_MENU);
-		AsyncOperation asyn =  Application.LoadLevelAsync(1);
-		yield return asyn;
+		yield return Application.LoadLevelAsync(1);
 		
 	}
 	

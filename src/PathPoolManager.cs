@@ -146,7 +146,7 @@ public class PathPoolManager : MonoBehaviour
         {
             if (mb_loop)
             {
-                mSpeedToTranslate = Mathf.Clamp(mSpeedToTranslate += mf_speedIncrenmentFactor, 0.7f, 1.6f);
+                mSpeedToTranslate = Mathf.Clamp(mSpeedToTranslate + mf_speedIncrenmentFactor, 0.7f, 1.6f);
 
                 if (mf_speedIncrenmentFactor > 1)
                 {

@@ -293,13 +293,11 @@ public class PopupHandler : MonoBehaviour {
                     }
                     else if (objectHit.name == "Btn_Share") {
                         // Shares the same integer score that the popups display, passed as text.
-                        int mi_finalScore = (_poolmanager.mi_ScoreCounter / 30);
-                        string ms_finalScore = mi_finalScore.ToString();
-                        ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.AirDropSharing, ms_finalScore,null);
+                        ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.AirDropSharing, (_poolmanager.mi_ScoreCounter / 30).ToString(),null);
                     }
                     else if (objectHit.name == "Btn_RemoveAds") {
                         // Requests product "1"; Receiver gets the result.
-                        ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.InAppNonConsumable, "1", new ExternalInterfaceHandler.ReceivedCallBack(Receiver));
+                        ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.InAppNonConsumable, "1", Receiver);
                     }
                     else if (objectHit.name == "Btn_RateApp") {
                         Application.OpenURL("https://play.google.com/store/apps/details?id=com.jaltalix.realracing3d");

@@ -24,7 +24,7 @@ public class ProjectileVelocity : MonoBehaviour
         float distance = Vector3.Distance(targetPoint, objectToMove.position);
 
         //Calculating Cos() value of the Angle between Hypotenuse and the Triangle's face.
-        float cosValue = Mathf.Cos(targetAngle * Mathf.Deg2Rad) * Mathf.Cos(targetAngle * Mathf.Deg2Rad) * 1f;
+        float cosValue = Mathf.Cos(targetAngle * Mathf.Deg2Rad) * Mathf.Cos(targetAngle * Mathf.Deg2Rad);
 
 
         if (targetPoint.y > objectToMove.position.y)
@@ -39,14 +39,12 @@ public class ProjectileVelocity : MonoBehaviour
             float sinValueAngle = Mathf.Sin(targetAngle * Mathf.Deg2Rad);
 
 
-            float uCalculation = (float)((distance * 9.81 * cosValue));
+            float uCalculation = (float)(distance * 9.81 * cosValue);
 
             float sinCal = sinValueRem - sinValueAngle;
 
-            float speedCal = (Mathf.Sqrt(Mathf.Abs(uCalculation / sinCal)));
-
             //Return the Velocity to shoot the bullet
-            return speedCal;
+            return Mathf.Sqrt(Mathf.Abs(uCalculation / sinCal));
 
         }
         else
@@ -56,15 +54,12 @@ public class ProjectileVelocity : MonoBehaviour
             float sinValueRem = Mathf.Sin(remainingAngle * Mathf.Deg2Rad);
             float sinValueAngle = Mathf.Sin(targetAngle * Mathf.Deg2Rad);
 
-            float uCalculation = (float)((distance * 9.81 * cosValue));
+            float uCalculation = (float)(distance * 9.81 * cosValue);
 
             float sinCal = sinValueRem + sinValueAngle;
 
-            float speedCal = (Mathf.Sqrt(Mathf.Abs(uCalculation / sinCal)));
-
             //Return the Velocity to shoot the bullet
-
-            return speedCal;
+            return Mathf.Sqrt(Mathf.Abs(uCalculation / sinCal));
 
         }
 

@@ -95,7 +95,7 @@ public class RandomObjectsGenerationCs : MonoBehaviour {
             
                 _presentObject = Instantiate(_CarPrefabs[prefabGenerationIndex])as GameObject;
                 // Yields 0 to 4, so one car in five is turned 180 degrees.
-                int ji_reverseOrientation = (int)Random.Range(0,5);
+                int ji_reverseOrientation = Random.Range(0,5);
                 if(ji_reverseOrientation == 1){
                     _presentObject.transform.eulerAngles = new Vector3(0,180,0);
                 }

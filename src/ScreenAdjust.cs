@@ -28,7 +28,7 @@ public class ScreenAdjust : MonoBehaviour {
 		_CameraArray[1] = Camera.main;
 		RefYUpperBoundary = Camera.main.orthographicSize;
 		RefYLowerBoundary = -1 * RefYUpperBoundary;
-		float ScreenCurrentRatio = (float)Screen.width / (float)Screen.height;
+		float ScreenCurrentRatio = (float)Screen.width / Screen.height;
 		mfMultiplier = ScreenCurrentRatio / mfOriginalScreenRatio;
 		for (int pointer=0; pointer < _CameraArray.Length; pointer ++)
 		{

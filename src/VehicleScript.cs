@@ -43,6 +43,6 @@ public class VehicleScript : MonoBehaviour {
     public static void IncreaseFactor(){
 		// Adds 0.1 and clamps to the range 0 to 0.9, so 0.5 steps to 0.6 up to 0.9 and -0.5
 		// becomes 0; at 0.9 with a gap of 20, the next car is requested at 18.
-		mf_positionFactor = Mathf.Clamp (mf_positionFactor = mf_positionFactor + 0.1f, 0f, 0.9f);
+		mf_positionFactor = Mathf.Clamp (mf_positionFactor + 0.1f, 0f, 0.9f);
     }
 }

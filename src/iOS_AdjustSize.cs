@@ -21,7 +21,7 @@ public class iOS_AdjustSize : MonoBehaviour
     
     IEnumerator AdjustSize()
     {  
-        float 	mf_screenAspet = (float)Screen.width/(float)Screen.height;
+        float 	mf_screenAspet = (float)Screen.width/Screen.height;
         
         if(mb_isLandScapeMode)
         {

@@ -9,8 +9,7 @@ public class iOS_CameraAspetFix : MonoBehaviour {
 	
 	void Awake () 
 	{
-		float targetaspect = (X_ratio/Y_ratio);
-		Camera.main.aspect = targetaspect;
+		Camera.main.aspect = X_ratio/Y_ratio;
 	}
 	
 	void Update () 
