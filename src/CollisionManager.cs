@@ -63,9 +63,9 @@ public class CollisionManager : MonoBehaviour {
 
                         PlayerPrefs.SetInt("POPUP_NUMBER", (int)e_POPUP_MANAGER.E_POPUP_GAMEOVER);
                         ButtonSoundManagerCs.Instance.playBlastSound();
-                        GameObject blastrparticle = Instantiate(_particlePrefab) as GameObject;
-                        blastrparticle.transform.position = other.gameObject.transform.position;
-                        Destroy(blastrparticle, 2f);
+                        GameObject blastParticle = Instantiate(_particlePrefab) as GameObject;
+                        blastParticle.transform.position = other.gameObject.transform.position;
+                        Destroy(blastParticle, 2f);
                         this.gameObject.SetActive(false);
                         Destroy(other.gameObject);
                         _PopupHandler.SetActive(true);
@@ -151,9 +151,9 @@ public class CollisionManager : MonoBehaviour {
         mg_videogo.SetActive(false);
         PlayerPrefs.SetInt("POPUP_NUMBER", (int)e_POPUP_MANAGER.E_POPUP_GAMEOVER);
         ButtonSoundManagerCs.Instance.playBlastSound();
-        GameObject blastrparticle = Instantiate(_particlePrefab) as GameObject;
-        blastrparticle.transform.position = mg_hitObstacle.transform.position;
-        Destroy(blastrparticle, 2f);
+        GameObject blastParticle = Instantiate(_particlePrefab) as GameObject;
+        blastParticle.transform.position = mg_hitObstacle.transform.position;
+        Destroy(blastParticle, 2f);
         this.gameObject.SetActive(false);
         Destroy(mg_hitObstacle);
         _PopupHandler.SetActive(true);

@@ -22,7 +22,7 @@ public class MainMenuManager : GUIItemsManager
             }
             else if (item.name == "HowToButton")
             {
-                LoadTutrial();
+                LoadTutorial();
             }
         }
     }
@@ -34,7 +34,7 @@ public class MainMenuManager : GUIItemsManager
         _screenManager.LoadScreen("GameHUD");
     }
     
-    private void LoadTutrial()
+    private void LoadTutorial()
     {
         _screenManager.LoadScreen("TutorialScreen");
     }

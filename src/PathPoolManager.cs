@@ -64,7 +64,7 @@ public class PathPoolManager : MonoBehaviour
     private bool mb_enableNightmode;
     public int mi_ScoreCounter;
     private int mi_timefactor = 10;
-    private float mi_timerCounter = 1;
+    private float mf_timerCounter = 1;
 
     public GameObject mg_BG;
     public GameObject mg_particleEffect;
@@ -82,7 +82,7 @@ public class PathPoolManager : MonoBehaviour
 
     void Start()
     {
-        mf_speedIncrenmentFactor = 0.1f;
+        mf_speedIncrementFactor = 0.1f;
         mg_BG.renderer.material.color = Color.white;
         mg_particleEffect.SetActive(false);
         mg_particleRainEffect.SetActive(false);
@@ -102,8 +102,8 @@ public class PathPoolManager : MonoBehaviour
     {
         mg_moon.SetActive(false);
         mg_moon.transform.position = new Vector3(-2.41f, -2f, 0);
-        int testHour = System.DateTime.Now.Hour;
-        if ((testHour >= 8) && (testHour <= 17)) //8.00AM-5.00PM
+        int currentHour = System.DateTime.Now.Hour;
+        if ((currentHour >= 8) && (currentHour <= 17)) //8.00AM-5.00PM
         {
             mg_particleEffect.SetActive(false);
             mg_moon.SetActive(false);
@@ -141,16 +141,16 @@ public class PathPoolManager : MonoBehaviour
         if (mg_popupHandler.activeInHierarchy) { return; }
 
         ///////////////// SPEED INCREMENTING..///////////////////
-        mi_timerCounter += Time.deltaTime;
-        if (((int)mi_timerCounter % mi_timefactor == 0) && (int)mi_timerCounter > 2)
+        mf_timerCounter += Time.deltaTime;
+        if (((int)mf_timerCounter % mi_timefactor == 0) && (int)mf_timerCounter > 2)
         {
             if (mb_loop)
             {
-                mSpeedToTranslate = Mathf.Clamp(mSpeedToTranslate + mf_speedIncrenmentFactor, 0.7f, 1.6f);
+                mSpeedToTranslate = Mathf.Clamp(mSpeedToTranslate + mf_speedIncrementFactor, 0.7f, 1.6f);
 
-                if (mf_speedIncrenmentFactor > 1)
+                if (mf_speedIncrementFactor > 1)
                 {
-                    mf_speedIncrenmentFactor = 0.05f;
+                    mf_speedIncrementFactor = 0.05f;
                 }
                 if (mSpeedToTranslate == 1f)
                 {
@@ -202,7 +202,7 @@ public class PathPoolManager : MonoBehaviour
         }
     }
     bool mb_loop = true;
-    float mf_speedIncrenmentFactor = 0.1f;
+    float mf_speedIncrementFactor = 0.1f;
     bool mb_highScorebool = true;
 
     IEnumerator FadeOut(float start, float end, float time, GameObject obj)

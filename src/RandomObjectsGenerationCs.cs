@@ -39,7 +39,7 @@ public class RandomObjectsGenerationCs : MonoBehaviour {
     /// Seconds counter starting at 1, so its integer part never reads 0, which would count as a
     /// multiple of 6.
     /// </summary>
-    private float mi_timerCounter = 1;
+    private float mf_timerCounter = 1;
     /// <summary>
     /// Latch that limits the difficulty step to once per matching second instead of once per frame.
     /// </summary>
@@ -72,11 +72,11 @@ public class RandomObjectsGenerationCs : MonoBehaviour {
             return;
         }
         
-        mi_timerCounter += Time.deltaTime;
+        mf_timerCounter += Time.deltaTime;
         // True for the whole second in which the integer part is a multiple of 6, for example 6.0
         // to 6.99 and then 12.0 to 12.99; the latch makes each such second give one IncreaseFactor
         // call.
-        if((int)(mi_timerCounter) % mi_timefactor == 0){
+        if((int)(mf_timerCounter) % mi_timefactor == 0){
             if(mb_loop){
                 mb_loop = false;
                 VehicleScript.IncreaseFactor();
