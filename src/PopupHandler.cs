@@ -243,8 +243,8 @@ public class PopupHandler : MonoBehaviour {
                         PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_NONE);
                     }
                     else if (objectHit.name == "Btn_Play_Gameover") {
-                        // Stored before reloading scene 1, so the new scene's OnEnable takes case
-                        // 2 and starts play without the menu.
+                        // Stored before reloading scene 1, so the new scene's OnEnable takes the
+                        // restart case and starts play without the menu.
                         PlayerPrefs.SetInt("POPUP_NUMBER",(int)e_POPUP_MANAGER.E_POPUP_RESTART);
                         Application.LoadLevel (1);
                     }
